@@ -652,7 +652,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             responseData.ResponseCode = AIResponseCode.Success;
-            responseData.ResponseMessage = $"学习模式查询成功。";
+            responseData.ResponseMessage = $"设置学习模式成功。";
             responseData.ResponseContent = string.Empty;
             return responseData;
         }
@@ -721,7 +721,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             botItems.RemoveAll(p => null == p.id || "" == p.id);
 
             responseData.ResponseCode = AIResponseCode.Success;
-            responseData.ResponseMessage = $"学习模式查询成功。";
+            responseData.ResponseMessage = $"可识别列表查询成功。";
             responseData.ResponseContent = JsonConvert.SerializeObject(botItems);
             return responseData;
         }
@@ -1297,7 +1297,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             responseData.ResponseCode = AIResponseCode.Success;
-            responseData.ResponseMessage = $"当前缓存区未提交的商品ID和图片ID获取成功。";
+            responseData.ResponseMessage = $"当前摄像头画面获取成功。";
             return responseData;
         }
 
@@ -1514,7 +1514,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             responseData.ResponseCode = AIResponseCode.Success;
-            responseData.ResponseMessage = $"同步状态查询成功。";
+            responseData.ResponseMessage = $"本地备份成功。";
             responseData.ResponseContent = JsonConvert.SerializeObject(backupData);
             return responseData;
         }

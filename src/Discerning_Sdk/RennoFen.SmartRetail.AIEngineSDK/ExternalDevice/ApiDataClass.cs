@@ -89,6 +89,22 @@ namespace RennoFen.SmartRetail.AIEngineSDK
     }
 
     /// <summary>
+    /// 设备内样本图片流程类
+    /// </summary>
+    public class BotItemImage
+    {
+        /// <summary>
+        /// 标签编号
+        /// </summary>
+        public string id { get; set; }
+
+        /// <summary>
+        /// 样本图片编号
+        /// </summary>
+        public string image_id { get; set; }
+    }
+
+    /// <summary>
     /// 识别流程结果类
     /// </summary>
     public class DiscernItem

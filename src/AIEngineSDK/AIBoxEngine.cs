@@ -69,6 +69,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
         public static AIResponseData Activation(AIRequestData requestData)
         {
             AIResponseData responseData = new AIResponseData();
+            responseData.ResponseCode = AIResponseCode.Success;
             return responseData;
         }
         /// <summary>

@@ -85,6 +85,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK.Tests
         [Fact]
         public void BoxLearnsDiscernsAndDeletesOnItsChannel()
         {
+            Assert.Equal(AIResponseCode.Success, AIBoxEngine.Activation(new AIRequestData()).ResponseCode);
             AIRequestData learning = new AIRequestData { ModelChannel = 3, LabelKey = "helmet", ImageFileFullName = colaImage };
             Assert.Equal(AIResponseCode.Success, AIBoxEngine.Learning(learning).ResponseCode);
             AIBoxEngine.Learning(new AIRequestData { ModelChannel = 3, LabelKey = "mask", ImageFileFullName = teaImage });
@@ -101,6 +102,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK.Tests
         [Fact]
         public void PythonLearnsDiscernsAndDeletes()
         {
+            Assert.Equal(AIResponseCode.Success, AIPythonEngine.Activation(new AIRequestData()).ResponseCode);
             Assert.Equal(AIResponseCode.Success, AIPythonEngine.Learning(new AIRequestData { LabelKey = "cola", ImageFileFullName = colaImage }).ResponseCode);
             Assert.Equal("[\"cola\"]", AIPythonEngine.QueryList(new AIRequestData()).ResponseContent);
 

@@ -221,7 +221,10 @@ namespace RennoFen.SmartRetail.AIEngineSDK.StandIn
             return Answer(0);
         }
 
-        private static object Answer(int code, object data = null) => new { code, data };
+        /// <summary>
+        /// 应答：没有数据时不带 data（如未设置识别区域、出错时）
+        /// </summary>
+        private static object Answer(int code, object data = null) => null == data ? new { code } : new { code, data };
 
         private static int? Int(JsonNode body, string name) => int.TryParse($"{body?[name]}", out int value) ? value : null;
 

@@ -86,15 +86,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             try
             {
 
-                if (Protocol == "https")
-                {
-                    //https需要忽略证书错误
-                    ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(delegate { return true; });
-                }
                 //https://192.168.180.8:8866/api/upload?channel=black-eye5-helmet
                 RestClient client = new RestClient(string.Format("{0}://{1}:{2}/{3}?channel={4}", Protocol, IPv4Address, PortName, DiscernUri, requestData.ModelChannel));
                 //指定超时时间
                 client.Timeout = TimeOut * 1000;
+                if (Protocol == "https")
+                {
+                    //https需要忽略证书错误
+                    client.RemoteCertificateValidationCallback = new RemoteCertificateValidationCallback(delegate { return true; });
+                }
                 //指定发送Post请求
                 RestRequest request = new RestRequest(Method.POST);
                 //添加文件数据
@@ -138,15 +138,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             try
             {
 
-                if (Protocol == "https")
-                {
-                    //https需要忽略证书错误
-                    ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(delegate { return true; });
-                }
                 //https://192.168.180.8:8866/api/upload_label?channel=black-eye5-mask
                 RestClient client = new RestClient(string.Format("{0}://{1}:{2}/{3}?channel={4}", Protocol, IPv4Address, PortName, LearningUri, requestData.ModelChannel));
                 //指定超时时间
                 client.Timeout = TimeOut * 1000;
+                if (Protocol == "https")
+                {
+                    //https需要忽略证书错误
+                    client.RemoteCertificateValidationCallback = new RemoteCertificateValidationCallback(delegate { return true; });
+                }
                 //指定发送Post请求
                 RestRequest request = new RestRequest(Method.POST);
                 //添加文件数据
@@ -202,15 +202,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             //实例化RestClient客户端对象，并指定远程接口地址
             try
             {
-                if (Protocol == "https")
-                {
-                    //https需要忽略证书错误
-                    ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(delegate { return true; });
-                }
                 //http://192.168.180.8:8866/api/upload_label?channel=black-eye5-gesture
                 RestClient client = new RestClient(string.Format("{0}://{1}:{2}/{3}?channel={4}", Protocol, IPv4Address, PortName, QueryUri, requestData.ModelChannel));
                 //指定超时时间
                 client.Timeout = TimeOut * 1000;
+                if (Protocol == "https")
+                {
+                    //https需要忽略证书错误
+                    client.RemoteCertificateValidationCallback = new RemoteCertificateValidationCallback(delegate { return true; });
+                }
                 //指定请求
                 RestRequest request = new RestRequest(Method.GET);
                 //执行请求，获取响应返回的数据
@@ -284,7 +284,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 if (Protocol == "https")
                 {
                     //https需要忽略证书错误
-                    ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(delegate { return true; });
+                    httpWebRequest.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(delegate { return true; });
                 }
                 //设置请求方式
                 httpWebRequest.Method = "DELETE";
@@ -361,6 +361,8 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                     responseData.ResponseCode = AIResponseCode.Error;
                     responseData.ResponseMessage = string.Format("[{0}_{1}]标签删除执行错误：{2}", requestData.LabelKey, requestData.LabelName, httpWebResponse.StatusDescription);
                 }
+                //关闭响应
+                httpWebResponse.Close();
             }
             catch (Exception ex)
             {
@@ -383,18 +385,17 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             responseData.ResponseCode = AIResponseCode.Execution;
             try
             {
-                //https
-                if (Protocol == "https")
-                {
-                    //https需要忽略证书错误
-                    ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(delegate { return true; });
-                }
-
                 //实例化RestClient客户端对象，并指定远程接口地址
                 //http://192.168.180.8:8866/api/upload_label?channel=black-eye5-gesture
                 RestClient client = new RestClient(string.Format("{0}://{1}:{2}/{3}?channel={4}", Protocol, IPv4Address, PortName, DeleteUri, requestData.ModelChannel));
                 //指定超时时间
                 client.Timeout = TimeOut * 1000;
+                //https
+                if (Protocol == "https")
+                {
+                    //https需要忽略证书错误
+                    client.RemoteCertificateValidationCallback = new RemoteCertificateValidationCallback(delegate { return true; });
+                }
                 //指定DELETE请求
                 RestRequest request = new RestRequest(Method.DELETE);
                 //添加Part数据

@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using System;
 using System.Linq;
+using System.Net;
 using Xunit;
 
 namespace RennoFen.SmartRetail.AIEngineSDK.Tests
@@ -97,6 +98,13 @@ namespace RennoFen.SmartRetail.AIEngineSDK.Tests
             Assert.Equal(AIResponseCode.Success, AIBoxEngine.Delete(new AIRequestData { ModelChannel = 3, LabelKey = "helmet" }).ResponseCode);
             Assert.Equal(AIResponseCode.Success, AIBoxEngine.DeleteWithRestClient(new AIRequestData { ModelChannel = 3, LabelKey = "mask" }).ResponseCode);
             Assert.Equal("[]", AIBoxEngine.QueryList(new AIRequestData { ModelChannel = 3 }).ResponseContent);
+
+            // https 只对本引擎的连接放宽证书校验，不改全局设置
+            AIBoxEngine.Protocol = "https";
+            AIBoxEngine.QueryList(new AIRequestData { ModelChannel = 3 });
+            AIBoxEngine.Delete(new AIRequestData { ModelChannel = 3, LabelKey = "mask" });
+            AIBoxEngine.Protocol = "http";
+            Assert.Null(ServicePointManager.ServerCertificateValidationCallback);
         }
 
         [Fact]
@@ -139,6 +147,8 @@ namespace RennoFen.SmartRetail.AIEngineSDK.Tests
             Assert.Equal(AIResponseCode.Exception, sdk.Delete(new AIRequestData { LabelKey = "cola" }).ResponseCode);
             Assert.Equal(AIResponseCode.Error, AIBoxEngine.QueryList(new AIRequestData()).ResponseCode);
             Assert.Equal(AIResponseCode.Error, AIPythonEngine.Discern(new AIRequestData { ImageFileFullName = colaImage }).ResponseCode);
+            JObject labelList = null;
+            Assert.Equal(AIResponseCode.Error, sdk.Discern(new AIRequestData { ImageFileFullName = colaImage }, ref labelList).ResponseCode);
         }
     }
 }

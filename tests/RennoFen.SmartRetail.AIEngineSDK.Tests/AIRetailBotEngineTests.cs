@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Xunit;
 
 namespace RennoFen.SmartRetail.AIEngineSDK.Tests
@@ -44,6 +45,14 @@ namespace RennoFen.SmartRetail.AIEngineSDK.Tests
 
             Assert.Equal("2.1.0.7", botDevice.firmware);
             Assert.False(string.IsNullOrEmpty(botDevice.sn));
+            // 应答不带 data 时报异常，不抛出
+            Assert.Equal(AIResponseCode.Exception, AIRetailBotEngine.GetDeviceInfo("api/manual_sync").ResponseCode);
+
+            // https 只对本模块的连接放宽证书校验，不改全局设置
+            AIRetailBotEngine.Protocol = "https";
+            AIRetailBotEngine.GetDeviceInfo();
+            AIRetailBotEngine.Protocol = "http";
+            Assert.Null(ServicePointManager.ServerCertificateValidationCallback);
         }
 
         [Fact]

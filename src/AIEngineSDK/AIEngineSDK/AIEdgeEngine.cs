@@ -158,7 +158,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 }
                 else
                 {
-                    responseData.ResponseCode = AIResponseCode.Success;
+                    responseData.ResponseCode = AIResponseCode.Error;
                     responseData.ResponseContent = "{}";
                     responseData.ResponseMessage = $"图片识别执行错误：{Response.Content}";
                 }
@@ -463,6 +463,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                     responseData.ResponseCode = AIResponseCode.Error;
                     responseData.ResponseMessage = $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行错误：{webResponse.StatusDescription}";
                 }
+                webResponse.Close();
             }
             catch (Exception ex)
             {

@@ -2,6 +2,7 @@ using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
+using RestSharp.Extensions;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -93,15 +94,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -114,7 +115,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type || JTokenType.Null == httpResult["data"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null) || JTokenType.Null == (httpResult["data"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"识别模块信息查询异常：算法 api 错误，返回结果 code 不存在。";
@@ -168,15 +169,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             dynamic jsonBody = new System.Dynamic.ExpandoObject();
@@ -193,7 +194,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"设备激活异常：算法 api 错误，返回结果 code 不存在。";
@@ -237,15 +238,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -258,7 +259,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"恢复出厂异常：算法 api 错误，返回结果 code 不存在。";
@@ -302,15 +303,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -323,7 +324,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"重启识别模块异常：算法 api 错误，返回结果 code 不存在。";
@@ -368,15 +369,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
             request.AddJsonBody(botCalib);
 
@@ -390,7 +391,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"设置识别区域异常：算法 api 错误，返回结果 code 不存在。";
@@ -434,15 +435,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -455,7 +456,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"识别区域查询异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -481,7 +482,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 return responseData;
             }
 
-            if (JTokenType.Null == httpResult["data"].Type)
+            if (JTokenType.Null == (httpResult["data"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Success;
                 responseData.ResponseMessage = $"识别区域查询成功：未设置。";
@@ -516,15 +517,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -537,7 +538,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type || JTokenType.Null == httpResult["data"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null) || JTokenType.Null == (httpResult["data"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"学习模式查询异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -600,15 +601,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             dynamic jsonBody = new System.Dynamic.ExpandoObject();
@@ -625,7 +626,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"设置学习模式异常：算法 api 错误，返回结果 code 不存在。";
@@ -669,15 +670,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -690,7 +691,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type || JTokenType.Null == httpResult["data"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null) || JTokenType.Null == (httpResult["data"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"可识别列表查询异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -739,15 +740,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
             request.AddJsonBody(registItem);
 
@@ -761,7 +762,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type || JTokenType.Null == httpResult["data"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null) || JTokenType.Null == (httpResult["data"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"注册图片到缓存区异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -815,15 +816,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
             request.AddJsonBody(deleteItemImage);
 
@@ -837,7 +838,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"删除注册缓存区图片异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -882,15 +883,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
             request.AddJsonBody(deleteItem);
 
@@ -904,7 +905,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"删除品类缓存区所有图片异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -949,15 +950,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
            request.AddJsonBody(commitItem);
 
@@ -971,7 +972,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"缓存区图片提交异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -1015,15 +1016,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -1036,7 +1037,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"当前缓存区未提交的商品ID和图片ID获取异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -1090,15 +1091,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -1111,7 +1112,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"识别结果获取异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -1199,15 +1200,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             request.AddJsonBody(feedback);
@@ -1222,7 +1223,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"识别结果回传异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -1267,19 +1268,25 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
-            request.ResponseWriter = responseStream =>
+            request.AdvancedResponseWriter = (responseStream, response) =>
             {
+                if (HttpStatusCode.OK != response.StatusCode)
+                {
+                    // 出错时不写文件，保留返回内容
+                    response.RawBytes = responseStream.ReadAsBytes();
+                    return;
+                }
                 using (FileStream fileStream = File.Create(fileFullName))
                 {
                     responseStream.CopyTo(fileStream);
@@ -1313,15 +1320,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -1334,7 +1341,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"手动同步异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -1378,15 +1385,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -1399,7 +1406,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type || JTokenType.Null == httpResult["data"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null) || JTokenType.Null == (httpResult["data"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"同步状态查询异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -1452,15 +1459,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
 
             IRestResponse httpResponse = client.Execute(request);
@@ -1473,7 +1480,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type || JTokenType.Null == httpResult["data"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null) || JTokenType.Null == (httpResult["data"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"本地备份异常：算法 api 错误，返回结果 code 或 data 不存在。";
@@ -1532,15 +1539,15 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 ResponseCode = AIResponseCode.Execution
             };
 
+            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
+            client.Timeout = TimeOut * 1000;
             if ("https" == Protocol)
             {
                 // 跳过证书校验
-                ServicePointManager.ServerCertificateValidationCallback += (sender,
+                client.RemoteCertificateValidationCallback = (sender,
                     certificate, chain, sslPolicyErrors) => true;
             }
 
-            RestClient client = new RestClient($"{Protocol}://{IPv4Address}:{PortName}/{apiName}");
-            client.Timeout = TimeOut * 1000;
             RestRequest request = new RestRequest(Method.POST);
             request.AddFile("image", fileFullName);
 
@@ -1554,7 +1561,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             JObject httpResult = JsonConvert.DeserializeObject<JObject>(httpResponse.Content);
-            if (JTokenType.Null == httpResult["code"].Type)
+            if (JTokenType.Null == (httpResult["code"]?.Type ?? JTokenType.Null))
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
                 responseData.ResponseMessage = $"本地恢复异常：算法 api 错误，返回结果 code 或 data 不存在。";

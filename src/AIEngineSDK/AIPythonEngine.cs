@@ -9,7 +9,7 @@ using System.Text;
 namespace RennoFen.SmartRetail.AIEngineSDK
 {
     /// <summary>
-    /// Phyton模型调用测试引擎
+    /// Python模型调用测试引擎
     /// </summary>
     public class AIPythonEngine
     {

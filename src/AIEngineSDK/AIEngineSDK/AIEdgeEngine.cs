@@ -420,13 +420,13 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 memoryStreamTotal.Write(endBoundary, 0, endBoundary.Length);
 
                 webRequest.ContentLength = memoryStreamTotal.Length;
-                Stream reuqestStream = webRequest.GetRequestStream();
+                Stream requestStream = webRequest.GetRequestStream();
                 memoryStreamTotal.Position = 0;
                 byte[] tempArray4Post = new byte[memoryStreamTotal.Length];
                 memoryStreamTotal.Read(tempArray4Post, 0, tempArray4Post.Length);
                 memoryStreamTotal.Close();
-                reuqestStream.Write(tempArray4Post, 0, tempArray4Post.Length);
-                reuqestStream.Close();
+                requestStream.Write(tempArray4Post, 0, tempArray4Post.Length);
+                requestStream.Close();
 
                 HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
                 if (HttpStatusCode.OK == webResponse.StatusCode)

@@ -275,7 +275,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                                                                                       //多标签段分割符
                 byte[] beginBoundaryBytes = Encoding.ASCII.GetBytes("--" + boundary + "\r\n");
                 //多标签段结尾符
-                byte[] endBoundaryBytes = Encoding.ASCII.GetBytes(("--" + boundary + "--" + "\r\n"));
+                byte[] endBoundaryBytes = Encoding.ASCII.GetBytes("--" + boundary + "--" + "\r\n");
 
                 //实例化HttpWebRequest对象，指定发送请求的远程接口地址
                 //http://192.168.180.8:8866/api/upload_label?channel=black-eye5-gesture

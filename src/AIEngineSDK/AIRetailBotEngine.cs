@@ -1,4 +1,3 @@
-using Microsoft.CSharp.RuntimeBinder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
@@ -8,8 +7,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Security;
-using System.Runtime.CompilerServices;
 
 namespace RennoFen.SmartRetail.AIEngineSDK
 {
@@ -1178,7 +1175,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             else
             {
                 // 正常处理
-                discernResult = JsonConvert.DeserializeObject<DiscernResult>($"{JsonConvert.SerializeObject(jData)}");
+                discernResult = JsonConvert.DeserializeObject<DiscernResult>(JsonConvert.SerializeObject(jData));
             }
 
             responseData.ResponseCode = AIResponseCode.Success;
@@ -1507,7 +1504,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
             }
 
             BackupData backupData = JsonConvert.DeserializeObject<BackupData>($"{httpResult["data"]}");
-            if (null == backupData || (null != backupData && 0 != backupData.status))
+            if (null == backupData || 0 != backupData.status)
             {
                 responseData.ResponseCode = AIResponseCode.Failure;
                 string errMessage = string.Empty;

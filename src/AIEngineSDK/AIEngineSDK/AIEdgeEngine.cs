@@ -516,7 +516,7 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                     if (null != htResult && htResult.Contains("code") && "200" == htResult["code"].ToString())
                     {
                         responseData.ResponseCode = AIResponseCode.Success;
-                        responseData.ResponseMessage = (int)requestData.RemoveLabelType == 0 ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行成功！" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行成功！";
+                        responseData.ResponseMessage = RemoveLabelType.Label == requestData.RemoveLabelType ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行成功！" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行成功！";
                         responseData.ResponseContent = Response.Content;
                     }
                     else
@@ -524,11 +524,11 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                         responseData.ResponseCode = AIResponseCode.Failure;
                         if (null != htResult && htResult.Contains("message"))
                         {
-                            responseData.ResponseMessage = (int)requestData.RemoveLabelType == 0 ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行失败：{htResult["message"].ToString()}" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行失败：{htResult["message"].ToString()}";
+                            responseData.ResponseMessage = RemoveLabelType.Label == requestData.RemoveLabelType ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行失败：{htResult["message"].ToString()}" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行失败：{htResult["message"].ToString()}";
                         }
                         else
                         {
-                            responseData.ResponseMessage = (int)requestData.RemoveLabelType == 0 ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行失败！" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行失败！";
+                            responseData.ResponseMessage = RemoveLabelType.Label == requestData.RemoveLabelType ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行失败！" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行失败！";
                         }
                         responseData.ResponseContent = Response.Content;
                     }
@@ -536,13 +536,13 @@ namespace RennoFen.SmartRetail.AIEngineSDK
                 else
                 {
                     responseData.ResponseCode = AIResponseCode.Error;
-                    responseData.ResponseMessage = (int)requestData.RemoveLabelType == 0 ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行错误：{Response.Content}" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行错误：{Response.Content}";
+                    responseData.ResponseMessage = RemoveLabelType.Label == requestData.RemoveLabelType ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行错误：{Response.Content}" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行错误：{Response.Content}";
                 }
             }
             catch (Exception ex)
             {
                 responseData.ResponseCode = AIResponseCode.Exception;
-                responseData.ResponseMessage = (int)requestData.RemoveLabelType == 0 ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行异常：{ex.Message}" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行异常：{ex.Message}";
+                responseData.ResponseMessage = RemoveLabelType.Label == requestData.RemoveLabelType ? $"[{requestData.LabelKey}_{requestData.LabelName}]标签删除执行异常：{ex.Message}" : $"[{requestData.LabelKey}_{requestData.LabelName}]标签图片[{requestData.LabelImageId}]删除执行异常：{ex.Message}";
             }
 
             return responseData;

@@ -1,4 +1,3 @@
-using RennoFen.SmartRetail.AIEngineSDK;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
